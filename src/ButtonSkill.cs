@@ -6,6 +6,7 @@ public partial class ButtonSkill : MonoBehaviour {
 	
 	public Image _imgDisable;
 	public float _coolTime;
+	public GameObject _player;
 	
 	private Button _button;
 	private bool _onReady;

@@ -8,6 +8,8 @@ using UnityEngine.UI;
 public partial class CouponMgr : MonoBehaviour
 {
 	public InputField _codeInputField;
+	public GameObject _uiCoupon;
+	public GameObject _panelLoading;
 
 	float timeOut = 5f;
 	string enterCouponURL = "http://coupon-server.example/headfire/couponupload.php";

@@ -6,6 +6,8 @@ public partial class DoorItem : MonoBehaviour {
 	/// touches it again.
 	/// </summary>
 	bool _onOpen;
+	public GameObject _doorObj;
+	public GameObject _minimapClone;
 
 	void Start() {
 		//초기설정값

@@ -6,6 +6,7 @@ using UnityEngine.EventSystems;
 public partial class DragMe : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
 {
 	private RectTransform m_DraggingPlane;
+	public GameObject m_DraggingIcon;
 	
 	public bool dragOnSurfaces = true;
 	

@@ -6,6 +6,8 @@ public partial class Drum : MonoBehaviour {
 	public float _hp;
 	public float _hpMax;
 	public int _damage;
+	public GameObject _fxExplosion;
+	public GameObject _explosionBox;
 
 	bool _isDeath;
 

@@ -6,6 +6,7 @@ public partial class GoodsItem : MonoBehaviour {
 	public Text _textLv;
 	public Text _textLvT;
 	public Image _icon;
+	public Image _bgEnable;
 	public ItemType _itemType;
 	public int _id;
 	public int _lv;

@@ -11,6 +11,7 @@ public partial class GpgsMgr : MonoBehaviour
 {
     public string m_saveName = "game_save_name";
     public string m_saveData = "sample";
+    public GameObject _logText;
 
     public static GpgsMgr _gpgsMgr;
     private bool m_saving;

@@ -18,6 +18,18 @@ public partial class IntroMgr : MonoBehaviour
 
     public ObjectLink _soundsLink;
 
+    public GameObject _playerHead;
+    public GameObject _playerWeapon;
+    public GameObject _uiLoading;
+    public GameObject _uiMissionList;
+    public GameObject _uiShop;
+    public GameObject _uiInven;
+    public GameObject _uiAvatar;
+    public GameObject _uiWeapon;
+    public GameObject _fxHeadChange;
+    public GameObject _uiExit;
+    public GameObject _uiNotice;
+
     int _userLv;
     int _userExp;
     int _userExpPre;

@@ -12,6 +12,7 @@ public partial class InvenListMgr : MonoBehaviour
     public static InvenListMgr _invenListMgr;
     public int _headAllCount;
     public int _weaponAllCount;
+    public GameObject[] _bnItem;
 
     private void Awake()
     {

@@ -5,6 +5,8 @@ using UnityEngine.SceneManagement;
 
 public partial class Lobby : MonoBehaviour
 {
+    public GameObject[] _playerAll;
+
     // Start is called before the first frame update
     void Start()
     {

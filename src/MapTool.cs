@@ -4,6 +4,9 @@ using UnityEngine.UI;
 public partial class MapTool : MonoBehaviour
 {
     public static MapTool _mapTool;
+    public GameObject _mapFolder;
+    public GameObject _eventFolder;
+    public GameObject[] _tileObjs;
 
     private float _x;
     private float _z;

@@ -9,6 +9,7 @@ public partial class MessagePopupMgr : MonoBehaviour
     public static MessagePopupMgr _messagePopupMgr;
     public Text _txMessage;
     public Color[] _colorTx;
+    public GameObject _uiMessagePopup;
     string _showMessage;
     Color _showColor;
     float _showTime;

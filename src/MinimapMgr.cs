@@ -2,6 +2,13 @@ using UnityEngine;
 
 public partial class MinimapMgr : MonoBehaviour
 {
+    public GameObject _minimapRoot;
+    public GameObject _minimapP;
+    public GameObject _minimapM;
+    public GameObject _minimapK;
+    public GameObject _minimapE;
+    public GameObject _minimapD;
+
     // Start is called before the first frame update
     void Start()
     {

@@ -8,6 +8,8 @@ public partial class MissionButton : MonoBehaviour
     public Text _textId;
     public int _id;
     public int _info;
+    public GameObject[] _star;
+    public GameObject _imgLock;
     Button btn;
 
     // Start is called before the first frame update

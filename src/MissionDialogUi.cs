@@ -9,4 +9,5 @@ public class MissionDialogUi : MonoBehaviour
     public Image _pic;
     public Text _textName;
     public Text _textMessage;
+    public GameObject _group;
 }

@@ -6,6 +6,8 @@ public partial class MissionIntro : MonoBehaviour
 {
     public static MissionIntro _missionIntro;
     public MissionDialogUi[] _missionDialogItems;
+    public GameObject _dialogNextBn;
+    public GameObject _dialogSkipBn;
     private string[] _dialogText;
 
     private SpriteLink _headSpriteLink;

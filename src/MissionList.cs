@@ -5,6 +5,8 @@ using DG.Tweening;
 public partial class MissionList : MonoBehaviour
 {
     public int _missionAllCount;
+    public GameObject _bnMission;
+    public GameObject[] _listGroup;
     private Transform _listParent;
     private int _listGroupNum;
 

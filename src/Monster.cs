@@ -12,6 +12,12 @@ public partial class Monster : MonoBehaviour {
 
 	public Transform target;
 	public Image _hpGauge;
+	public GameObject _monUi;
+	public GameObject _minimapM;
+	public GameObject _labelDamage;
+	public GameObject _fxDead;
+	public GameObject _dropItem;
+	public GameObject _childMonster;
 
 	private float _hp;
 	private float _hpMax;
@@ -27,7 +33,7 @@ public partial class Monster : MonoBehaviour {
 
 	private bool _onAttack;
 	private float _attackCoolTime;
-	private float _attackDamage;
+	private int _attackDamage;
 
 	private float _speed;
 

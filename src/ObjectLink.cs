@@ -1,5 +1,6 @@
 using UnityEngine;
 
 public partial class ObjectLink : MonoBehaviour {
+	public GameObject[] _object;
 
 }

@@ -49,8 +49,38 @@ public partial class PlayScene : MonoBehaviour
 
 	public ObjectLink _drumFxLink;
 	public ObjectLink _ectFxLink;
+	public GameObject _iconKey;
+	public GameObject _uiPanelBlack;
+	public GameObject _fxSkillGroup;
+	public GameObject _uiMain;
+	public GameObject _signSelectWeaponSlot;
+	public GameObject _uiCameraTypeA;
+	public GameObject _uiCameraTypeB;
+	public GameObject _player;
+	public GameObject _uiIntro;
+	public GameObject _uiReady;
+	public GameObject _uiMiCom;
+	public GameObject _uiResultClear;
+	public GameObject _uiResult;
+	public GameObject[] _resultStar;
+	public GameObject _uiLevelupE;
+	public GameObject _uiContinue;
+	public GameObject _uiResultFail;
+	public GameObject _uiResultGameOver;
+	public GameObject _reloadingGroup;
+	public GameObject _uiPause;
+	public GameObject _uiWeaponList;
+	public GameObject _uiWorldMap;
+	public GameObject _worldMap;
+	public GameObject _uiLoading;
+	public GameObject _uiEnding;
+	public GameObject _controlTypeA;
+	public GameObject _controlTypeB;
+	public GameObject _uiFireTypeA;
+	public GameObject _uiFireTypeB;
 
 	Text[] _textBattleMessage = new Text[2];
+	public GameObject[] _uiBattleMessageGroup = new GameObject[2];
 
 	public delegate void  CameraChange();
 	public static event CameraChange _cameraChange;
@@ -489,7 +519,7 @@ public partial class PlayScene : MonoBehaviour
 
 	public void HeroAttack()
 	{
-		_player.SendMessage("HeroAttack");
+		_player.SendMessage("HeroAttack", Vector2.zero);
 	}
 
 	public void WeaponReload()

@@ -20,6 +20,18 @@ public partial class Player : MonoBehaviour
     public int _weaponAtk;
 
     public ObjectLink[] _weaponFxLink;
+    public GameObject _uiPlayer;
+    public GameObject _bnSkill;
+    public GameObject _playerHead;
+    public GameObject _camera;
+    public GameObject _minimapP;
+    public GameObject _worldmapP;
+    public GameObject _bullet;
+    public GameObject _fxFire;
+    public GameObject[] _skillFxLink;
+    public GameObject _weaponTemp;
+    public GameObject _labelDamage;
+    public GameObject _fxDamageScreenBg;
 
     private Renderer _head;
     private Animator _animator;
@@ -197,6 +209,21 @@ public partial class Player : MonoBehaviour
     {
         transform.position += new Vector3(direction.x, 0, direction.y) * _speed * Time.deltaTime * 0.8f;
         _animator.SetInteger("animation", 1);
+    }
+
+    private void ToggleControlType(int _value)
+    {
+        _joystickTMove.onDrag -= MoveTB;
+        _joystickTMove.onDrag -= MoveT;
+
+        if (_value == 0)
+        {
+            _joystickTMove.onDrag += MoveTB;
+        }
+        else if (_value == 1)
+        {
+            _joystickTMove.onDrag += MoveT;
+        }
     }
 
     private void RotationT(Vector2 direction = new Vector2())

@@ -4,6 +4,8 @@ using UnityEngine.UI;
 public partial class PlayerStatsMgr : MonoBehaviour {
     public static PlayerStatsMgr _playerStatsMgr;
 	public ObjectLink[] _statsGroup;
+	public GameObject _textStatsPoint;
+	public GameObject _fxLevelup;
 	private int[] _statsLv;
 	private int _statsPoint;
 

@@ -22,6 +22,11 @@ public partial class GameDataWebMgr : MonoBehaviour {
 
     public InputField _inputLoadId;
     public InputField _inputLoadPw;
+    public GameObject _panelLoading;
+    public GameObject _panelReadHeaderInfo;
+    public GameObject _panelDataSave;
+    public GameObject _panelDataLoad;
+    public GameObject _panelMessage;
 
     // 변수 선언
     private string _saveid;

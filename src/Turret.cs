@@ -8,6 +8,8 @@ public partial class Turret : MonoBehaviour
     public int _damage;
     public float _startDelay;
     public Transform[] _posBulletSpawn;
+    public GameObject _bullet;
+    public GameObject _fxExplosion;
 
     private bool _isDeath;
 

@@ -5,6 +5,7 @@ public partial class WeaponListOnBattle : MonoBehaviour
 {
     public Sprite[] _spriteBn;
     public int _weaponAllCount;
+    public GameObject _bnItem;
 
     private Button[] _allWeaponBn;
     private int[] _allLv;

@@ -3,6 +3,7 @@ using UnityEngine;
 public partial class ectItem : MonoBehaviour {
 
 	public int _itemId;
+	public GameObject _minimapClone;
 
 	void Start ()
 	{

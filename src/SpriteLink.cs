@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class SpriteLink : MonoBehaviour
+{
+    public Sprite[] _spritese;
+}
