@@ -17,7 +17,8 @@ public static class Program
         EngineHost.LoadScene("Logo");
         EngineHost.Run(Time.fixedDeltaTime);
         EngineHost.LoadScene("0_Intro");
-        EngineHost.Run(Time.fixedDeltaTime);
+        // Two frames: the lobby's Start calls, then the Start of what they create (the mission buttons).
+        EngineHost.Run(2 * Time.fixedDeltaTime);
         string line;
         while (!EngineHost.QuitRequested && (line = Console.ReadLine()) != null && line.Trim() != "quit")
         {

@@ -63,9 +63,9 @@ public static class Kit
         return b;
     }
 
-    /// <summary>A button that starts a coroutine of target by name.</summary>
+    /// <summary>A button that starts a coroutine of target (its IEnumerator method, by name).</summary>
     public static Button Co(string name, Transform parent, MonoBehaviour target, string routine) =>
-        Btn(name, parent, target, "StartCoroutine", routine);
+        Btn(name, parent, target, routine);
 
     /// <summary>A button that shows or hides a panel (GameObject.SetActive).</summary>
     public static Button Show(string name, Transform parent, GameObject panel, bool value) =>

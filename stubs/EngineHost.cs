@@ -176,6 +176,10 @@ namespace UnityEngine
             {
                 LogException(e.InnerException);
             }
+            catch (ArgumentException e)
+            {
+                LogException(e);
+            }
         }
 
         internal static void LogException(Exception e)

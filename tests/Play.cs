@@ -17,15 +17,23 @@ public static class Play
         EngineHost.LoadScene("Logo");
         EngineHost.Run(Time.fixedDeltaTime);
         EngineHost.LoadScene("0_Intro");
-        EngineHost.Run(Time.fixedDeltaTime);
+        EngineHost.Run(2 * Time.fixedDeltaTime);
     }
 
-    /// <summary>From the lobby, mission N's button, then the battle until it plays (dialog skipped).</summary>
-    public static void Battle(int mission)
+    /// <summary>From the lobby, mission N's button (1000: the Infinite Fire button of the list's
+    /// second group), then the battle until it plays (dialog skipped). prefs runs before the click.</summary>
+    public static void Battle(int mission, Action prefs = null)
     {
         Lobby();
         PlayerPrefs.SetInt("MissionInfo_" + mission, 0);
-        Do("click Bn_Mission_" + mission);
+        prefs?.Invoke();
+        Do("wait 0.02");
+        if (mission == 1000)
+        {
+            Do("click Bn_ChangeList");
+            Do("click Bn_InfiniteFire");
+        }
+        else Do("click Bn_Mission_" + mission);
         Do("wait 5");
         if (GameObject.Find("Bn_DialogSkip") != null) Do("click Bn_DialogSkip");
         Do("wait 5");
