@@ -31,7 +31,7 @@ public static class Commands
             case "show":
                 return Show(w[1]);
         }
-        GameObject go = GameObject.Find(w[1]);
+        GameObject go = Find(w[1]);
         if (go == null) return "no active object " + w[1];
         switch (w[0])
         {
@@ -68,7 +68,7 @@ public static class Commands
                     foreach (IDragHandler h in EngineHost.Components(go).OfType<IDragHandler>()) h.OnDrag(data);
                 break;
             case "touch":
-                GameObject other = GameObject.Find(w[2]);
+                GameObject other = Find(w[2]);
                 if (other == null) return "no active object " + w[2];
                 EngineHost.Touch(go, other);
                 break;
@@ -77,6 +77,16 @@ public static class Commands
         }
         EngineHost.Run(Time.fixedDeltaTime);
         return string.Empty;
+    }
+
+    /// <summary>The active object of that name; "NAME#N" picks the Nth (from 0) of several of that name.</summary>
+    static GameObject Find(string name)
+    {
+        int hash = name.LastIndexOf('#');
+        if (hash < 0) return GameObject.Find(name);
+        GameObject[] all = EngineHost.FindAll(name.Substring(0, hash));
+        int index = int.Parse(name.Substring(hash + 1));
+        return index < all.Length ? all[index] : null;
     }
 
     static object Arg(string text)

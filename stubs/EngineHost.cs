@@ -31,6 +31,9 @@ namespace UnityEngine
         public static IReadOnlyDictionary<string, object> Prefs => PlayerPrefs._values;
         public static Component[] Components(GameObject go) => go._components.ToArray();
 
+        /// <summary>The active objects of that name, in the order they were made.</summary>
+        public static GameObject[] FindAll(string name) => Engine._objects.FindAll(go => go.name == name && go.activeInHierarchy).ToArray();
+
         /// <summary>Any object of the scene by name, active or not.</summary>
         public static GameObject FindAny(string name) => Engine._objects.Find(go => go.name == name);
         public static void LoadScene(string name) => Engine.LoadSceneNow(name);
