@@ -134,7 +134,9 @@ namespace UnityEngine
 
     public class CanvasGroup : Behaviour
     {
-        public float alpha = 1f;
+        float _alpha = 1f;
+        /// <summary>Kept between 0 and 1.</summary>
+        public float alpha { get { return _alpha; } set { _alpha = Mathf.Clamp01(value); } }
     }
 
     public class Canvas : Behaviour { }

@@ -21,13 +21,14 @@ public static class Play
     }
 
     /// <summary>From the lobby, mission N's button (1000: the Infinite Fire button of the list's
-    /// second group), then the battle until it plays (dialog skipped). prefs runs before the click.</summary>
+    /// second group), then the battle until it plays (dialog skipped). prefs runs before the lobby reloads.</summary>
     public static void Battle(int mission, Action prefs = null)
     {
         Lobby();
         PlayerPrefs.SetInt("MissionInfo_" + mission, 0);
         prefs?.Invoke();
-        Do("wait 0.02");
+        EngineHost.LoadScene("0_Intro"); // the lobby again, its mission buttons reading the prefs
+        Do("wait 0.04");
         if (mission == 1000)
         {
             Do("click Bn_ChangeList");
