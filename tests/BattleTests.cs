@@ -474,6 +474,9 @@ public class BattleTests
         Play.Do("send UI_Main CanvasFadeIn");
         Bt.Wait(0.3f);
         Assert.Equal(1f, main.alpha, 3);
+        Play.Do("send UI_Main CanvasFadeOut true");
+        Bt.Wait(0.3f);
+        Assert.False(Bt.Active("UI_Main"));
 
         Play.Do("send Bn_HoldWorldMap OnPress true");
         Assert.True(Bt.Active("UI_WorldMap"));
