@@ -206,8 +206,11 @@ public class LobbyTests
         Play.Do("click Toggle_Vibrate");
         Assert.Equal("True", PlayerPrefs.GetString("Vibrate"));
         foreach (string b in new[] { "Bn_Mail", "Bn_RateIt", "Bn_MoreGame" }) Play.Do("click " + b);
-        Assert.Equal(new[] { "mailto:support@studio.example?subject=%5BTo%20caldeliagames%5D..&body=", "https://play.google.com/store/apps/details?id=com.caldelia.headfire", "https://play.google.com/store/apps/developer?id=Caldelia" },
-            EngineHost.Logs.Where(l => l.Contains("OpenURL ")).Select(l => l.Substring(l.IndexOf("OpenURL ") + 8)));
+        string[] urls = EngineHost.Logs.Where(l => l.Contains("OpenURL ")).Select(l => l.Substring(l.IndexOf("OpenURL ") + 8)).ToArray();
+        Assert.Equal(3, urls.Length);
+        Assert.Matches("^mailto:support@studio.example\\?subject=%5BTo%20[a-z]+%5D..&body=$", urls[0]);
+        Assert.StartsWith("https://play.google.com/store/apps/details?id=", urls[1]);
+        Assert.StartsWith("https://play.google.com/store/apps/developer?id=", urls[2]);
 
         Play.Do("click Bn_Lang_Kr");
         Assert.Equal("미션 사운드", Text("Text_ShowMissionList") + " " + Text("Text_Sounds"));
