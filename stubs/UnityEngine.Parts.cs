@@ -149,7 +149,7 @@ namespace UnityEngine
     /// <summary>Records what it was given, as "SetTrigger X", "SetInteger X 1" and "Play X".</summary>
     public class Animator : Behaviour
     {
-        [NonSerialized] public List<string> calls = new List<string>();
+        public readonly List<string> calls = new List<string>();
         public void SetTrigger(string name) => calls.Add("SetTrigger " + name);
         public void SetInteger(string name, int value) => calls.Add("SetInteger " + name + " " + value);
         public void Play(string stateName) => calls.Add("Play " + stateName);

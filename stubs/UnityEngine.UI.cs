@@ -71,7 +71,7 @@ namespace UnityEngine.Events
 
     public class UnityEvent : UnityEventBase
     {
-        [NonSerialized] readonly List<UnityAction> _calls = new List<UnityAction>();
+        readonly List<UnityAction> _calls = new List<UnityAction>();
         public void AddListener(UnityAction call) => _calls.Add(call);
         public void Invoke()
         {
@@ -82,7 +82,7 @@ namespace UnityEngine.Events
 
     public class UnityEvent<T0> : UnityEventBase
     {
-        [NonSerialized] readonly List<UnityAction<T0>> _calls = new List<UnityAction<T0>>();
+        readonly List<UnityAction<T0>> _calls = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) => _calls.Add(call);
         public void Invoke(T0 arg0)
         {
