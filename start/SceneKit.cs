@@ -31,8 +31,6 @@ public static class Kit
         return go;
     }
 
-    public static T Add<T>(GameObject go) where T : Component => go.AddComponent<T>();
-
     public static Text Label(string name, Transform parent, string text = "")
     {
         Text t = Ui(name, parent, typeof(Text)).GetComponent<Text>();

@@ -56,7 +56,7 @@ namespace UnityEngine
 
         static void Contact(GameObject receiver, Collider other, GameObject otherGo)
         {
-            Collision collision = new Collision { gameObject = otherGo, collider = other };
+            Collision collision = new Collision { gameObject = otherGo };
             foreach (Component c in receiver._components.ToArray())
             {
                 if (!(c is MonoBehaviour mb) || !receiver.activeInHierarchy) continue;
@@ -303,7 +303,6 @@ namespace UnityEngine
         {
             Time.frameCount++;
             Time._time += Time.deltaTime;
-            Input._up.Clear();
             Input._up.AddRange(Input._pending);
             Input._pending.Clear();
             Phase("Start", false);
@@ -433,20 +432,9 @@ namespace UnityEngine
         internal static Object Clone(Object original, Vector3? position, Quaternion? rotation)
         {
             if (original is null || original._destroyed) throw new ArgumentException("The Object you want to instantiate is null.");
-            if (!(original is GameObject) && !(original is Component))
-            {
-                Object copy = (Object)Activator.CreateInstance(original.GetType(), true);
-                foreach (FieldInfo f in original.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-                    f.SetValue(copy, f.GetValue(original));
-                copy.name = original.name + "(Clone)";
-                return copy;
-            }
             GameObject src = original as GameObject ?? ((Component)original).gameObject;
             Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
-            bool loading = _loading;
-            _loading = true;
             GameObject root = CloneTree(src, null, map);
-            _loading = loading;
             root.name = src.name + "(Clone)";
             root.transform.localPosition = position ?? src.transform.position;
             root.transform.localRotation = rotation ?? src.transform.rotation;

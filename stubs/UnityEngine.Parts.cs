@@ -92,7 +92,6 @@ namespace UnityEngine
     public class Collision
     {
         public GameObject gameObject { get; internal set; }
-        public Collider collider { get; internal set; }
         public Transform transform => gameObject.transform;
     }
 
