@@ -36,11 +36,7 @@ public static class Commands
         switch (w[0])
         {
             case "click":
-                if (go.GetComponent<Toggle>() is Toggle t)
-                {
-                    t.isOn = !t.isOn;
-                    t.onValueChanged.Invoke(t.isOn);
-                }
+                if (go.GetComponent<Toggle>() is Toggle t) t.isOn = !t.isOn;
                 else go.GetComponent<Button>()?.onClick.Invoke();
                 break;
             case "send":

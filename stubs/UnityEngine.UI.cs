@@ -119,8 +119,10 @@ namespace UnityEngine.UI
     public class Toggle : MonoBehaviour
     {
         public class ToggleEvent : Events.UnityEvent<bool> { }
-        public bool isOn;
+        bool _isOn;
         public ToggleEvent onValueChanged = new ToggleEvent();
+        /// <summary>As in the engine, a new value invokes onValueChanged; the same value does nothing.</summary>
+        public bool isOn { get { return _isOn; } set { if (_isOn == value) return; _isOn = value; onValueChanged.Invoke(value); } }
     }
 
     public class InputField : MonoBehaviour

@@ -442,7 +442,7 @@ public class BattleTests
         Bt.Click("Bn_PauseReplay");
         Assert.NotSame(next, Bt.Scene);
         Assert.Equal(3, Bt.Scene._selectMission);
-        Bt.Wait(1);
+        Bt.Wait(2); // the hero is shown after the entry effect (1.2 s): the pause's vibrate toggle messages it
         Bt.Click("Bn_Pause");
         Bt.Click("Bn_PauseHome");
         Assert.Equal("0_Intro", SceneManager.GetActiveScene().name);

@@ -192,7 +192,9 @@ public class LobbyTests
     public void L6_OptionsChangeNameSoundsVibrateLanguageAndOpenTheAddresses()
     {
         Play.Lobby();
+        PlayerPrefs.SetString("Sounds", "False");
         Play.Do("click Bn_ShowOption");
+        Assert.Equal("False 0", Play.Get<Toggle>("Toggle_Sounds").isOn + " " + AudioListener.volume);
         Assert.Equal("Build Versions : " + Application.version, Text("Text_BuildVersions"));
         Assert.Equal("CsCode : " + PlayerPrefs.GetString("CsCode"), Text("Text_UserId"));
         Assert.Equal(PlayerPrefs.GetString("UserName"), Play.Get<InputField>("Input_PlayerName").text);
@@ -200,9 +202,9 @@ public class LobbyTests
         Assert.Equal("Ann Lee", PlayerPrefs.GetString("UserName"));
         Assert.Equal("Ann Lee", Text("Text_UserName"));
         Play.Do("click Toggle_Sounds");
-        Assert.Equal("False 0", PlayerPrefs.GetString("Sounds") + " " + AudioListener.volume);
-        Play.Do("click Toggle_Sounds");
         Assert.Equal("True 1", PlayerPrefs.GetString("Sounds") + " " + AudioListener.volume);
+        Play.Do("click Toggle_Sounds");
+        Assert.Equal("False 0", PlayerPrefs.GetString("Sounds") + " " + AudioListener.volume);
         Play.Do("click Toggle_Vibrate");
         Assert.Equal("True", PlayerPrefs.GetString("Vibrate"));
         foreach (string b in new[] { "Bn_Mail", "Bn_RateIt", "Bn_MoreGame" }) Play.Do("click " + b);
