@@ -95,14 +95,19 @@ public static class Commands
 
     static string Show(string name)
     {
-        GameObject go = EngineHost.FindAny(name);
+        GameObject go = name.Contains('#') ? Find(name) : EngineHost.FindAny(name);
         if (go == null) return name + ": none";
         StringBuilder sb = new StringBuilder(name + ": active=" + go.activeInHierarchy);
         if (go.GetComponent<Text>() is Text t) sb.Append(" text=\"" + t.text.Replace("\n", "\\n") + "\"");
         if (go.GetComponent<InputField>() is InputField f) sb.Append(" input=\"" + f.text + "\"");
         if (go.GetComponent<Image>() is Image i) sb.Append(" image=" + (i.sprite == null ? "none" : i.sprite.name ?? "sprite") + " fill=" + i.fillAmount.ToString("0.##", CultureInfo.InvariantCulture));
         if (go.GetComponent<Toggle>() is Toggle g) sb.Append(" isOn=" + g.isOn);
+        if (go.GetComponent<TextMesh>() is TextMesh m) sb.Append(" textMesh=\"" + m.text + "\"");
+        if (go.GetComponent<CanvasGroup>() is CanvasGroup c) sb.Append(" alpha=" + c.alpha.ToString("0.##", CultureInfo.InvariantCulture));
+        if (go.GetComponent<Animator>() is Animator a) sb.Append(" animator=\"" + (a.calls.LastOrDefault() ?? "none") + "\"");
+        if (go.GetComponent<DG.Tweening.DOTweenAnimation>() is DG.Tweening.DOTweenAnimation d) sb.Append(" tween=\"" + (d.Calls.LastOrDefault() ?? "none") + "\"");
         sb.Append(" position=" + go.transform.position);
+        sb.Append(" rotation=" + go.transform.eulerAngles);
         return sb.ToString();
     }
 

@@ -98,7 +98,7 @@ public static class Kit
     {
         SpriteLink link = go.AddComponent<SpriteLink>();
         link._spritese = new Sprite[count];
-        for (int i = 0; i < count; i++) link._spritese[i] = new Sprite();
+        for (int i = 0; i < count; i++) link._spritese[i] = new Sprite { name = go.name + "_" + i };
         return link;
     }
 

@@ -86,7 +86,7 @@ namespace UnityEngine
             Logs.Clear();
             Errors.Clear();
             QuitRequested = false;
-            AudioListener.volume = 1f;
+            AudioListener._volume = 1f;
             Social.Active = null;
             GooglePlayGames.PlayGamesPlatform.ResetForHost();
             Random._rng = new System.Random(1);

@@ -89,11 +89,13 @@ namespace GooglePlayGames
         public void ShowLeaderboardUI()
         {
             Debug.Log("PlayGames: showing the leaderboards UI");
+            foreach (KeyValuePair<string, long> kv in Scores) Debug.Log("PlayGames: leaderboard " + kv.Key + " best score " + kv.Value);
         }
 
         public void ShowAchievementsUI()
         {
             Debug.Log("PlayGames: showing the achievements UI");
+            foreach (KeyValuePair<string, double> kv in Progress) Debug.Log("PlayGames: achievement " + kv.Key + " progress " + kv.Value);
         }
 
         private class LocalUser : ILocalUser

@@ -121,7 +121,7 @@ namespace UnityEngine
 
         static float Wrap(double radians)
         {
-            double d = radians * 180.0 / Math.PI % 360.0;
+            double d = radians * 180.0 / Math.PI % 360.0 + 0.0; // + 0.0 turns -0 into 0
             if (d < 0) d += 360.0;
             if (d >= 359.9995) d = 0;
             return (float)d;

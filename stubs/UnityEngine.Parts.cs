@@ -142,7 +142,9 @@ namespace UnityEngine
 
     public class AudioListener : Behaviour
     {
-        public static float volume = 1f;
+        internal static float _volume = 1f;
+        /// <summary>A change is logged, as the vibration stand-in logs its requests.</summary>
+        public static float volume { get { return _volume; } set { if (_volume != value) Debug.Log("AudioListener volume " + value); _volume = value; } }
     }
 
     /// <summary>Records what it was given, as "SetTrigger X", "SetInteger X 1" and "Play X".</summary>
