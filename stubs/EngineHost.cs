@@ -375,6 +375,7 @@ namespace UnityEngine
             if (obj is Component c)
             {
                 if (c is MonoBehaviour mb && mb._live) { mb._live = false; Call(mb, "OnDisable"); }
+                if (c is MonoBehaviour awoken && awoken._awoken) Call(awoken, "OnDestroy");
                 c._destroyed = true;
                 c.gameObject._components.Remove(c);
                 return;
@@ -385,6 +386,8 @@ namespace UnityEngine
             go.transform._parent = null;
             foreach (GameObject g in Tree(go))
             {
+                foreach (Component comp in g._components.ToArray())
+                    if (comp is MonoBehaviour mb && mb._awoken) Call(mb, "OnDestroy");
                 g._destroyed = true;
                 foreach (Component comp in g._components) comp._destroyed = true;
                 _objects.Remove(g);

@@ -128,7 +128,7 @@ public static class GameServer
         }
         if (last.EndsWith(".txt") && Saves.TryGetValue(last.Substring(0, last.Length - 4), out save)) return save.Text;
         status = 404;
-        return "";
+        return "Not Found";
     }
 
     private static string Get(Dictionary<string, string> query, string key)

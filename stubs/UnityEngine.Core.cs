@@ -148,6 +148,12 @@ namespace UnityEngine
             return StartCoroutine((IEnumerator)m.Invoke(this, null));
         }
 
+        public void StopAllCoroutines()
+        {
+            foreach (Coroutine co in Engine._coroutines)
+                if (co._owner == this) co._done = true;
+        }
+
         public static void print(object message) => Debug.Log(message);
     }
 
