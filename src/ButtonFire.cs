@@ -22,6 +22,9 @@ public class ButtonFire : MonoBehaviour, IPointerUpHandler, IPointerDownHandler 
 
 	public void OnPointerUp(PointerEventData ped){  
 		isPointerDown = false;  
+		if (onPointerUp != null) {
+			onPointerUp ();
+		}
 	}  
 	public void OnPointerDown(PointerEventData ped){
 		if (onPointerDown != null) {

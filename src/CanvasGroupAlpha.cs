@@ -27,7 +27,7 @@ public class CanvasGroupAlpha : MonoBehaviour {
 		for(int _i = 0;_i < 10; _i++) {
 			_canvasGroup.alpha = _canvasGroup.alpha - 0.1f;
 			yield return new WaitForSeconds(0.01f);
-			if (_canvasGroup.alpha == 0) {
+			if (_canvasGroup.alpha <= 0) {
 				if (_hide) {
 					gameObject.SetActive(false);
 				}

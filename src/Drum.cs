@@ -48,7 +48,7 @@ public partial class Drum : MonoBehaviour {
 	{
 		GameObject
 			_objFx = Instantiate (_obj) as GameObject;
-		_objFx.transform.SetParent(_objFx.transform.parent);
+		_objFx.transform.SetParent(transform.parent);
 		_objFx.transform.localPosition = transform.localPosition;
 		_objFx.transform.localScale = Vector3.one;
 		_objFx.SetActive(true);

@@ -9,6 +9,11 @@ public class FaceCamera : MonoBehaviour {
 		ChangeTargetCamera();
 		PlayScene._cameraChange += ChangeTargetCamera;
 	}
+
+	void OnDestroy ()
+	{
+		PlayScene._cameraChange -= ChangeTargetCamera;
+	}
 	
 	void Update ()
 	{

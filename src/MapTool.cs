@@ -62,9 +62,8 @@ public partial class MapTool : MonoBehaviour
         // at (6, z, -3).
         for (int i = 0; i < _mapSizeY; i++)
         {
-            // Split on '\n' keeps any '\r', so a CRLF file's last column no longer matches "0" or
-            // "1".
-            string[] _row = _lineArray[i].Split(',');
+            // The '\r' of a CRLF file is trimmed so the last column still matches "0" or "1".
+            string[] _row = _lineArray[i].TrimEnd('\r').Split(',');
 
             for (int j = 0; j < _mapSizeX; j++)
             {
@@ -98,7 +97,7 @@ public partial class MapTool : MonoBehaviour
 
         for (int i = 0; i < _mapSizeY; i++)
         {
-            string[] _row = _lineArray[i].Split(',');
+            string[] _row = _lineArray[i].TrimEnd('\r').Split(',');
 
             for (int j = 0; j < _mapSizeX; j++)
             {

@@ -83,7 +83,7 @@ public partial class MissionIntro : MonoBehaviour
             _dialogNextBn.SetActive(true);
             _dialogSkipBn.SetActive(true);
 
-            // Waits until NextMessage sets _next. A skip does not stop this loop.
+            // Waits until NextMessage sets _next. A skip stops this loop.
             do
             {
                 yield return null;
@@ -111,7 +111,8 @@ public partial class MissionIntro : MonoBehaviour
     void SkipMessage()
     {
         Debug.Log("Skip!!");
-        // The coroutine is not stopped, so when it finishes it sends StartMission a second time.
+        // The dialog coroutine is stopped, so it does not send StartMission a second time.
+        StopAllCoroutines();
         PlayScene._playScene.SendMessage("StartMission");
     }
 }

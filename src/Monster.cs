@@ -134,9 +134,9 @@ public partial class Monster : MonoBehaviour {
 				transform.position = Vector3.MoveTowards (transform.position, target.position, _speed);
 
 				Quaternion _rot = Quaternion.LookRotation(target.position - transform.position);
-				transform.rotation = Quaternion.Slerp(transform.rotation, _rot, Time.time * _speed * _smoothTimeRotation);
+				transform.rotation = Quaternion.Slerp(transform.rotation, _rot, Time.deltaTime * _speed * _smoothTimeRotation);
 
-				// _callChildStart is never cleared, so each boss runs only one spawn loop.
+				// CallChildMonster clears _callChildStart when its loop ends, so the loop starts again here.
 				if (_isBoss && !_callChildStart) {
 					_callChildStart = true;
 					StartCoroutine (CallChildMonster ());
@@ -179,7 +179,7 @@ public partial class Monster : MonoBehaviour {
 		
 		int _playerSkill = _player._skill;
 		int _calValue = _value * _playerSkill;
-		MonsterHit (_value);
+		MonsterHit (_calValue);
 	}
 
 	void MonsterExplosionHit(int _damageCount) {
@@ -260,6 +260,8 @@ public partial class Monster : MonoBehaviour {
 
 		if (!_isDeath && !_isReady && PlayScene._playScene._gameState == PlayScene.GameState.Play) {
 			StartCoroutine (CallChildMonster ());
+		} else {
+			_callChildStart = false;
 		}
 	}
 

@@ -78,7 +78,7 @@ public partial class Turret : MonoBehaviour
     {
         GameObject _fx = Instantiate(_obj);
 
-        _fx.transform.SetParent(_fx.transform.parent);
+        _fx.transform.SetParent(transform.parent);
         _fx.transform.localPosition = transform.localPosition;
         _fx.transform.localScale = Vector3.one;
         _fx.SetActive(true);

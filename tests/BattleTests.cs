@@ -96,6 +96,17 @@ public class BattleTests
         Assert.Equal("2", Bt.Text("Text_PlayTime"));
         Play.NoErrors();
 
+        Play.Lobby();
+        PlayerPrefs.SetInt("SelectMission", 2);
+        EngineHost.LoadScene("1_BattlePlay");
+        MapInfo crlf = ((GameObject)Resources.Load("MapInfo/MapInfo_2")).GetComponent<MapInfo>();
+        crlf._tileDataText = new TextAsset(crlf._tileDataText.text.Replace("\n", "\r\n"));
+        crlf._eventDataText = new TextAsset(crlf._eventDataText.text.Replace("\n", "\r\n"));
+        Bt.Wait(0.02f);
+        Assert.Equal(49, GameObject.Find("Map").transform.childCount);
+        Assert.Equal(8, GameObject.Find("Event").transform.childCount);
+        Play.NoErrors();
+
         Play.Battle(1000);
         Assert.Equal(PlayScene.GameMode.InfiniteFire, Bt.Scene._gameMode);
         Assert.Equal("INFINITE FIRE", Bt.Text("Text_MissionTitle"));
@@ -281,6 +292,8 @@ public class BattleTests
         EngineHost.Touch(GameObject.Find("Bullet_0(Clone)"), monster);
         Assert.Equal(114f / 120, Bt.Gauge(monster), 3);
         Assert.Equal("6", GameObject.Find("DamageLabel_Monster(Clone)").transform.GetChild(0).GetComponent<TextMesh>().text);
+        monster.SendMessage("MonsterSkillBulletHit", 5);
+        Assert.Equal(104f / 120, Bt.Gauge(monster), 3);
         Bt.Click("Bn_Skill");
         GameObject wave = GameObject.Find("Fx_DamageWave(Clone)");
         Vector3 at = monster.transform.position;
@@ -324,6 +337,9 @@ public class BattleTests
         Bt.Touch("Bullet_0(Clone)", "Turret(Clone)");
         Bt.Wait(0.02f);
         Assert.False(Bt.Active("Turret(Clone)"));
+        GameObject[] blasts = EngineHost.FindAll("Fx_DrumExplosion(Clone)"); // the drum's, then the turret's
+        Assert.Equal(2, blasts.Length);
+        Assert.All(blasts, fx => Assert.Same(GameObject.Find("Event").transform, fx.transform.parent));
         Play.NoErrors();
     }
 
