@@ -256,9 +256,8 @@ public partial class GpgsMgr : MonoBehaviour
             return;
         }
         Debug.Log("Decoding cloud data from bytes.");
-        // Encoding.Default may not be UTF-8 on every platform, so non-ASCII text written with UTF8
-        // in OnSavedGameOpened can decode differently here.
-        string progress = System.Text.Encoding.Default.GetString(cloudData);
+        // Decoded as UTF-8, the encoding OnSavedGameOpened writes with.
+        string progress = System.Text.Encoding.UTF8.GetString(cloudData);
         _logText.GetComponent<Text>().text = "Game Data: " + progress;
     }
 

@@ -11,10 +11,14 @@ public class LanguageState : MonoBehaviour
     {
         _uiLabel = this.gameObject.GetComponent<Text>();
 
-        // Subscribes but never unsubscribes, so a destroyed label can still be called on a later
-        // language change.
+        // Unsubscribes in OnDestroy, so a destroyed label is not called on a later language change.
         LanguageDataLoad._languageChange += ChangeLanguage;
         ChangeLanguage();
+    }
+
+    void OnDestroy()
+    {
+        LanguageDataLoad._languageChange -= ChangeLanguage;
     }
 
     void ChangeLanguage()

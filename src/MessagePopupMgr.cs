@@ -26,8 +26,8 @@ public partial class MessagePopupMgr : MonoBehaviour
         _showColor = _colorTx[_color];
         _showTime = _time;
 
-        // Calls that overlap are not cancelled, so an earlier coroutine can hide a newer message
-        // before its time is up.
+        // An earlier countdown is cancelled, so it cannot hide a newer message before its time is up.
+        StopAllCoroutines();
         StartCoroutine(ShowMessagePopup());
     }
 

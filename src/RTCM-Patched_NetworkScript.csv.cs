@@ -191,7 +191,7 @@ public class WebWwwMgr : MonoBehaviour {
             yield return null;
         }
 
-        if (failed)
+        if (failed || www.error != null)
         {
             Debug.Log(www.error);
             Debug.Log("download failed");

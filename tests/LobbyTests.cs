@@ -214,12 +214,16 @@ public class LobbyTests
         Assert.StartsWith("https://play.google.com/store/apps/details?id=", urls[1]);
         Assert.StartsWith("https://play.google.com/store/apps/developer?id=", urls[2]);
 
+        Reload(); // the first lobby's labels are destroyed
+        Play.Do("click Bn_ShowOption");
         Play.Do("click Bn_Lang_Kr");
         Assert.Equal("미션 사운드", Text("Text_ShowMissionList") + " " + Text("Text_Sounds"));
         Assert.Equal("Korean 1", PlayerPrefs.GetString("CurrentLanguage") + " " + LanguageDataLoad._languageDataLoad._languageId);
         Play.Do("click Bn_Lang_En");
         Assert.Equal("MISSION SOUNDS", Text("Text_ShowMissionList") + " " + Text("Text_Sounds"));
         Assert.Equal(0, LanguageDataLoad._languageDataLoad._languageId);
+        var change = (System.Delegate)typeof(LanguageDataLoad).GetField("_languageChange", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+        Assert.All(change.GetInvocationList(), h => Assert.True((Object)h.Target != null)); // no destroyed label is kept
         Play.NoErrors();
     }
 

@@ -148,6 +148,8 @@ public class OnlineTests
             Load(id, pw);
             Assert.Equal(message, Text("Text_LoadLog"));
         }
+        Play.Do("send GameDataWebMgr DownloadDataFile ann_2"); // the server answers 404 Not Found
+        Assert.Equal("An error occurred while loading.", Text("Text_LoadLog"));
         Load("bob_1", "pw12");
         Play.Do("click Bn_OkReadData");
         Play.Do("click Bn_ShowDataLoad");
