@@ -66,12 +66,10 @@ public partial class CouponMgr : MonoBehaviour
 	{
 		bool
 			_ckcheck = false;
-		string
-			_konnick = _text;
 		Regex
 			_checkreg = new Regex (@"[^a-zA-Z_0-9]");
 		bool
-			_checkbool = _checkreg.IsMatch(_konnick);
+			_checkbool = _checkreg.IsMatch(_text);
 		if(_checkbool == true) {
 			_ckcheck = false;
 		} else {

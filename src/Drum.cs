@@ -47,7 +47,7 @@ public partial class Drum : MonoBehaviour {
 	void CallFx (GameObject _obj, float _time)
 	{
 		GameObject
-			_objFx = Instantiate (_obj) as GameObject;
+			_objFx = Instantiate (_obj);
 		_objFx.transform.SetParent(transform.parent);
 		_objFx.transform.localPosition = transform.localPosition;
 		_objFx.transform.localScale = Vector3.one;

@@ -228,10 +228,9 @@ public partial class GameDataWebMgr : MonoBehaviour {
         // 영문 대소문자와 숫자만 체크
         bool _check = false;
 
-        string _str_check = _text;
         Regex _regex = new Regex("[^a-zA-Z_0-9]");
 
-        bool _b = _regex.IsMatch(_str_check);
+        bool _b = _regex.IsMatch(_text);
 
         if (_b == true)
         {
@@ -245,7 +244,7 @@ public partial class GameDataWebMgr : MonoBehaviour {
         // 한글자만 입력하지 못하도록 제한
         if (_check == true)
         {
-            if(_str_check.Length > 1)
+            if(_text.Length > 1)
             {
                 _check = true;
             }

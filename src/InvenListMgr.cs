@@ -33,7 +33,7 @@ public partial class InvenListMgr : MonoBehaviour
         // stays in the list as a sibling.
         for (int i = 0; i < _headAllCount; i++)
         {
-            GameObject _item = (GameObject)Instantiate(_bnItem[0]);
+            GameObject _item = Instantiate(_bnItem[0]);
             _item.transform.SetParent(_bnItem[0].transform.parent);
             _item.transform.localScale = Vector3.one;
             _item.GetComponent<GoodsItem>()._id = i;
@@ -47,7 +47,7 @@ public partial class InvenListMgr : MonoBehaviour
         // Weapon ids restart at 0, so a GoodsItem id is only unique within its own list.
         for (int j = 0; j < _weaponAllCount; j++)
         {
-            GameObject _item = (GameObject)Instantiate(_bnItem[1]);
+            GameObject _item = Instantiate(_bnItem[1]);
             _item.transform.SetParent(_bnItem[1].transform.parent);
             _item.transform.localScale = Vector3.one;
             _item.GetComponent<GoodsItem>()._id = j;

@@ -154,16 +154,12 @@ public partial class MapTool : MonoBehaviour
 
     public string MapNameText()
     {
-        string _temp = _mapName;
-
-        return _temp;
+        return _mapName;
     }
 
     public string MapStoryText()
     {
-        string _temp = _story;
-
-        return _temp;
+        return _story;
     }
 
     public MapInfo MapInfoObj()

@@ -518,7 +518,7 @@ public partial class Player : MonoBehaviour
     {
         _hp -= _damage;
 
-        GameObject _label = Instantiate(_labelDamage) as GameObject;
+        GameObject _label = Instantiate(_labelDamage);
         _label.transform.GetChild(0).GetComponent<TextMesh>().text = _damage.ToString();
         _label.transform.position = transform.position;
         _label.SetActive(true);
