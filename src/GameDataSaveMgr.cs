@@ -96,18 +96,18 @@ public class GameDataSaveMgr : MonoBehaviour
             else if (node.Attributes["Format"].Value == "s")
             {
                 // Read String Data
-                string keyname = node.Attributes["Name"].Value;
+                string keyName = node.Attributes["Name"].Value;
                 string stringSaveVal = node.Attributes["Value"].Value;
-                ShowDebugLog("StringData / " + keyname + " / " + stringSaveVal);
-                PlayerPrefs.SetString(keyname, stringSaveVal);
+                ShowDebugLog("StringData / " + keyName + " / " + stringSaveVal);
+                PlayerPrefs.SetString(keyName, stringSaveVal);
             }
             else if (node.Attributes["Format"].Value == "f")
             {
                 // Read Float Data
                 string keyName = node.Attributes["Name"].Value;
-                float checkSum = float.Parse(node.Attributes["Value"].Value);
-                ShowDebugLog("FloatData / " + keyName + " / " + checkSum);
-                PlayerPrefs.SetFloat(keyName, checkSum);
+                float floatSaveVal = float.Parse(node.Attributes["Value"].Value);
+                ShowDebugLog("FloatData / " + keyName + " / " + floatSaveVal);
+                PlayerPrefs.SetFloat(keyName, floatSaveVal);
             }
         }
 

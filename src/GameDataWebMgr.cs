@@ -152,8 +152,8 @@ public partial class GameDataWebMgr : MonoBehaviour {
     // 로딩한 데이터를 확인한후 최종적으로 데이터 로딩으로 진입
     public void ShowLoadHeaderData(string _date)
     {
-        string _text2 = "\nThere is saved data.";
-        _loadHeaderText.text = _date + _text2;
+        string _text = "\nThere is saved data.";
+        _loadHeaderText.text = _date + _text;
         PanelOnOff(_panelReadHeaderInfo, true);
     }
 

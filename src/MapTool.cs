@@ -92,8 +92,8 @@ public partial class MapTool : MonoBehaviour
         // origin.
         _x = _z = 0.0f;
 
-        string _textDataTile = _textEvent.text;
-        string[] _lineArray = _textDataTile.Split('\n');
+        string _textDataEvent = _textEvent.text;
+        string[] _lineArray = _textDataEvent.Split('\n');
 
         for (int i = 0; i < _mapSizeY; i++)
         {

@@ -707,11 +707,11 @@ public partial class Player : MonoBehaviour
     IEnumerator ShowSkillTime(float _value)
     {
         // The countdown drops the fractional part, showing each whole second down to 1.
-        int _ii = (int)_value;
+        int _seconds = (int)_value;
         _txSkillTime.gameObject.SetActive(true);
         _txSkillTimeFps.gameObject.SetActive(true);
 
-        for (int _i = _ii; _i > 0; _i--)
+        for (int _i = _seconds; _i > 0; _i--)
         {
             _txSkillTime.text = _i.ToString();
             _txSkillTimeFps.text = _i.ToString();

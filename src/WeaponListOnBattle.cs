@@ -31,10 +31,10 @@ public partial class WeaponListOnBattle : MonoBehaviour
 
         if (_sprite == _spriteBn[0])
         {
-            int _id2 = PlayScene._playScene.CheckEmptyWeaponSlot();
+            int _emptySlot = PlayScene._playScene.CheckEmptyWeaponSlot();
 
             // -1 means every slot is taken, and the button then stays unequipped.
-            if (_id2 > -1)
+            if (_emptySlot > -1)
             {
                 PlayScene._playScene.GetWeapon(_id, null);
                 _bn.GetComponent<Image>().sprite = _spriteBn[1];

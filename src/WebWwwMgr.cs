@@ -58,19 +58,19 @@ public class WebWwwMgr : MonoBehaviour {
 
         // 4. url 와 폼을 WWW 에 담아 호출
         Debug.Log("Start Upload");
-        WWW we = new WWW(_newUrl, form);
+        WWW www = new WWW(_newUrl, form);
 
         // 5. 응답이 없을시 다음 루틴은 실행하지 않음. (웹서버로부터 에러 출력을 대기하고 있다)
-        yield return we;
+        yield return www;
 
         // 6. 에러 응답이 온다면,
-        if (we.error != null)
+        if (www.error != null)
         {
             string _logtext = "An error occurred while saving.";
             GameDataWebMgr._gameDataWebMgr.SendMessage("ShowSaveLogText", _logtext);
             GameDataWebMgr._gameDataWebMgr.SendMessage("FailDataSave");
         }
-        else if (we.text == "Uploaded!")
+        else if (www.text == "Uploaded!")
         {
             Debug.Log("Upload Success");
             string _logtext = "Saving is complete.";
@@ -79,7 +79,7 @@ public class WebWwwMgr : MonoBehaviour {
 
 
         }
-        else if (we.text == "AlreadyName")
+        else if (www.text == "AlreadyName")
         {
             Debug.Log("The Id has already been used.");
 
@@ -208,9 +208,9 @@ public class WebWwwMgr : MonoBehaviour {
             string _text = www.text;
 
             // 파일이 없음으로 업로드를 실행하지 않도록 조치
-            int num = _text.IndexOf("!");
+            int _markIndex = _text.IndexOf("!");
 
-            if (num == 1 || _text == string.Empty)
+            if (_markIndex == 1 || _text == string.Empty)
             {
                 Debug.Log("no file. download failed");
                 string _logtext = "An error occurred while loading.";
