@@ -35,8 +35,6 @@ public partial class GpgsMgr : MonoBehaviour
 
     public void SignIn()
     {       
-        // _logText is not declared in this part of the class, so it must be assigned elsewhere
-        // before any sign-in or save result is shown.
         _logText.GetComponent<Text>().text = "Signing...";       
         
         // The callback can run after the scene changes, so the log text may already be gone when

@@ -1,4 +1,4 @@
-// The rules and branches that the battle jobs rest on (issue 5), through the "1_BattlePlay" set-up.
+// The rules and branches that the battle jobs rest on, through the "1_BattlePlay" set-up.
 using UnityEngine;
 using Xunit;
 
