@@ -237,7 +237,6 @@ public partial class Player : MonoBehaviour
 
     private void MoveF(Vector2 direction = new Vector2())
     {
-        Vector3 _move = Vector3.zero;
         if (direction != Vector2.zero)
         {
             // Translate works in local space, so in this mode the stick moves relative to where
